@@ -20,25 +20,10 @@ namespace PatcherFE
                         FormBorderStyle = FormBorderStyle.FixedDialog;
                         MaximizeBox = false;
 
-                        description = AddRow( "Description", 10, null );
-                        original = AddRow( "Original PCK", 40, delegate
-                        {
-                                string name = original.Text;
-                                FileIO.GetFile( "Original PCK", ref name, "PCK files (*.pck)|*.pck|All files (*.*)|*.*" );
-                                original.Text = name;
-                        } );
-                        patched = AddRow( "Patched file", 70, delegate
-                        {
-                                string name = patched.Text;
-                                FileIO.GetFile( "Patched file", ref name );
-                                patched.Text = name;
-                        } );
-                        patch = AddRow( "Patch (FPF)", 100, delegate
-                        {
-                                string name = patch.Text;
-                                FileIO.GetFile( "Patch (FPF)", ref name, "FPF files (*.fpf)|*.fpf|All files (*.*)|*.*" );
-                                patch.Text = name;
-                        } );
+                        description = AddRow( "Description", 10, false, null );
+                        original = AddRow( "Original PCK", 40, true, "PCK files (*.pck)|*.pck|All files (*.*)|*.*" );
+                        patched = AddRow( "Patched file", 70, true, null );
+                        patch = AddRow( "Patch (FPF)", 100, true, "FPF files (*.fpf)|*.fpf|All files (*.*)|*.*" );
 
                         Button create = new Button { Text = "Create patch...", Left = 350, Top = 132, Width = 120 };
                         create.Click += delegate
@@ -54,18 +39,27 @@ namespace PatcherFE
                 }
 
                 /// <summary>
-                /// Adds a labelled text box, with a "..." button when browse is given
+                /// Adds a labelled text box, with a "..." button that picks a file when browse is set
                 /// </summary>
-                TextBox AddRow( string label, int top, EventHandler browse )
+                /// <param name="filter">Filter for the dialog; null picks from All files</param>
+                TextBox AddRow( string label, int top, bool browse, string filter )
                 {
                         Controls.Add( new Label { Text = label, Left = 10, Top = top + 3, Width = 90 } );
-                        TextBox box = new TextBox { Left = 100, Top = top, Width = browse == null ? 370 : 330 };
+                        TextBox box = new TextBox { Left = 100, Top = top, Width = browse ? 330 : 370 };
                         Controls.Add( box );
 
-                        if( browse != null )
+                        if( browse )
                         {
                                 Button button = new Button { Text = "...", Left = 435, Top = top - 1, Width = 35 };
-                                button.Click += browse;
+                                button.Click += delegate
+                                {
+                                        string name = box.Text;
+                                        if( filter == null )
+                                                FileIO.GetFile( label, ref name );
+                                        else
+                                                FileIO.GetFile( label, ref name, filter );
+                                        box.Text = name;
+                                };
                                 Controls.Add( button );
                         }
                         return box;
