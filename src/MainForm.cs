@@ -96,13 +96,13 @@ namespace PatcherFE
                         FileIO.WriteBatchFile( description, Path.GetFileName( original ), Path.GetFileName( patched ), patchName, staged[1], md5 );
                         FileIO.WriteTools( "md5", staged[2] );
                         FileIO.WriteTools( "bspatch", staged[3] );
-                        ZipFile.PackFolderIntoZipFile( folder, zip );
+                        bool packed = ZipFile.PackFolderIntoZipFile( folder, zip );
 
                         foreach( string file in staged )
                                 FileIO.DeleteFile( file );
                         Directory.Delete( folder );
 
-                        return "Patch saved to " + zip;
+                        return packed ? "Patch saved to " + zip : "Can't write the zip: " + zip;
                 }
         }
 }

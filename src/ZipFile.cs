@@ -12,11 +12,10 @@ namespace PatcherFE
         class ZipFile 
         {
                 // Use this function for zipping the patch folder
-                public static void PackFolderIntoZipFile( string s_Folder, string s_ZipFile )
+                public static bool PackFolderIntoZipFile( string s_Folder, string s_ZipFile )
                 {
-                        // Any failure, including a missing folder or an unreadable file, is
-                        // swallowed here, so the caller cannot tell whether the zip exists or is
-                        // complete.
+                        // Any failure, including a missing folder or an unreadable file, returns
+                        // false, so the caller knows the zip is missing or incomplete.
                         try
                         {
                                 // Only files directly in the folder are packed; subfolders are not
@@ -60,10 +59,11 @@ namespace PatcherFE
                                         s.Finish();
                                         s.Close();
                                 }
+                                return true;
                         }
                         catch
                         {
-                                // Do nothing
+                                return false;
                         }
                 }
         }

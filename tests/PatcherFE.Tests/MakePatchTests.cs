@@ -43,6 +43,16 @@ namespace PatcherFE.Tests
                 }
 
                 [Fact]
+                public void ZipThatCantBeWrittenIsReported()
+                {
+                        string original = Path.Combine( dir, "game.pck" ), fpf = Path.Combine( dir, "fix.fpf" );
+                        File.WriteAllText( original, "abc" );
+                        File.WriteAllBytes( fpf, new byte[] { 1, 2, 3 } );
+                        Assert.StartsWith( "Can't write the zip", MainForm.MakePatch( "Fix", original, "game2.pck", fpf, Path.Combine( dir, "gone", "fix.zip" ) ) );
+                        Directory.Delete( dir, true );
+                }
+
+                [Fact]
                 public void MissingOriginalWritesNoZip()
                 {
                         string zip = Path.Combine( dir, "fix.zip" );
